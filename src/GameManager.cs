@@ -54,6 +54,7 @@ public class GameManager : ManagerBase
     public GameObject btnFormChange;
     public GameObject btnContinue;
     public GameObject btnNotContinue;
+    public SwipeInput swipeInput;
 
     public int minWallCount = 5;  //    Min length of the wall
 	public int maxWallCount = 9;  //    Max length
@@ -103,6 +104,7 @@ public class GameManager : ManagerBase
 		actColor = COLOR.red;
 		actForm = FORM.cube;
         AdMobManager.Instance.Init();
+        GooglePlayGames.PlayGamesPlatform.Activate();
     }
 
 	private void Start() {	//  set field size
@@ -325,13 +327,13 @@ public class GameManager : ManagerBase
         if (gameCanStart){
             gameState = GameState.game;
 			scoreManager.addGamesPlayed ();
+            // Every run starts in colour mode, the same mode ScoreManager reports at score 0.
+            gameMode = GlobalDefine.GAMEMODE.COLOR_CHANGE;
             playerManager.Activate();
             menuPanel.SetActive(false);
             gameUI.SetActive(true);
             gameOverPanel.SetActive(false);
             soundManager.PlayMusicGame();
-            // Every run starts in colour mode, the same mode ScoreManager reports at score 0.
-            gameMode = GlobalDefine.GAMEMODE.COLOR_CHANGE;
             btnColorChange.SetActive(true);
             btnFormChange.SetActive(false);
             GlobalDefine.Instance.ResetContinueCount();

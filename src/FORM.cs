@@ -1,0 +1,9 @@
+/// <summary>
+/// Player and gate shapes, in the order OnClickFormChange steps through them.
+/// </summary>
+public enum FORM
+{
+    cube,
+    sphere,
+    tetra
+}
