@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Turns a mouse drag into one of the four unit vectors GameManager.checkSwipe compares against: screen right
-/// (1,0,0), left (-1,0,0), up (0,0,1), down (0,0,-1), by the larger axis of the drag. A short tap raises nothing.
+/// (1,0,0), left (-1,0,0), up (0,0,1), down (0,0,-1), by the larger axis of the drag. A short tap raises zero,
+/// which matches no direction.
 /// </summary>
 public class SwipeInput : MonoBehaviour
 {
@@ -19,9 +20,8 @@ public class SwipeInput : MonoBehaviour
         if (Input.GetMouseButtonUp(0) && OnSwipe != null) {
             Vector3 drag = Input.mousePosition - pressPosition;
             if (Math.Max(Math.Abs(drag.x), Math.Abs(drag.y)) < minSwipeDistance) {
-                return;
-            }
-            if (Math.Abs(drag.x) > Math.Abs(drag.y)) {
+                OnSwipe(Vector3.zero);
+            } else if (Math.Abs(drag.x) > Math.Abs(drag.y)) {
                 OnSwipe(new Vector3(Math.Sign(drag.x), 0, 0));
             } else {
                 OnSwipe(new Vector3(0, 0, Math.Sign(drag.y)));

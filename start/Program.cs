@@ -73,7 +73,7 @@ public static class Program
         Engine.Frame(FrameTime);
     }
 
-    /// <summary>Prints each text, button and shape on the screen, and the camera.</summary>
+    /// <summary>Prints each text, button and shape on the screen, the last swipe's direction and the camera.</summary>
     public static void Show() {
         foreach (GameObject o in Engine.objects.Where(o => o.activeInHierarchy)) {
             if (o.GetComponent<Text>() != null) Console.WriteLine(o.name + ": " + o.GetComponent<Text>().text);
@@ -83,6 +83,8 @@ public static class Program
                 Console.WriteLine(o.name + " at " + o.transform.position + ", " + Scenes.palette.FirstOrDefault(p => p.Value.Equals(color)).Key);
             }
         }
+        GameManager game = UnityEngine.Object.FindObjectOfType<GameManager>();
+        if (game != null) Console.WriteLine("swipe: " + game.moveDir);
         if (Camera.main != null) Console.WriteLine("camera at " + Camera.main.transform.position + ", field of view " + Camera.main.fieldOfView);
     }
 }

@@ -273,7 +273,7 @@ public class GameTests
     [Fact]
     public void SwipeSetsTheMoveDirectionAndATapNone() {
         var swipes = new[] { (100f, 10f, GameManager.Direction.right), (-80f, 30f, GameManager.Direction.left),
-            (20f, 90f, GameManager.Direction.up), (0f, -60f, GameManager.Direction.down), (10f, -5f, GameManager.Direction.down) };
+            (20f, 90f, GameManager.Direction.up), (0f, -60f, GameManager.Direction.down), (10f, -5f, GameManager.Direction.none) };
         foreach (var (dx, dy, direction) in swipes) {
             Program.Swipe(dx, dy);
             Assert.Equal(direction, game.moveDir);
