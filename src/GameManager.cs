@@ -376,8 +376,9 @@ public class GameManager : ManagerBase
 			wallTiles [0].GetComponent<WallManager> ().AnimateWallOut ();
 			wallTiles.RemoveAt (0);
 			// Move time drops 0.01 s per 5 points (integer division). Example: playerSpeed 0.3 and
-			// score 12 give 0.3 - 0.02 = 0.28 s.
-			actualPlayerSpeed = playerSpeed - (0.01f * (scoreManager.getScore () / 5));
+			// score 12 give 0.3 - 0.02 = 0.28 s. It stops at 0.16 s, just over the 0.15 s the
+			// generator takes for each tile, so the moves never outrun the tiles laid ahead.
+			actualPlayerSpeed = Math.Max(playerSpeed - (0.01f * (scoreManager.getScore () / 5)), 0.16f);
             //	start cube moving to the next tile
 			playerMove ();
 		}

@@ -46,6 +46,7 @@ public class ScoreManager : MonoBehaviour
 
     public void killGems() { //  データ抹消
         PlayerPrefs.SetInt("GemsCollected", 0);
+        gems = 0;
     }
 
     public int getScore() { //  get score

@@ -320,12 +320,16 @@ public class GameTests
         Assert.Equal(2, score.getGemsCollected());
         Assert.True(score.useGems(2));
         Assert.Equal(0, score.getGemsCollected());
+        score.addGems();
+        score.killGems();
+        Assert.False(score.useGems(1));
+        Assert.Equal(0, score.getGemsCollected());
     }
 
     [Fact]
     public void MoveTimeFallsAHundredthPerFivePoints() {
         Play();
-        foreach (var (points, seconds) in new[] { (4, 0.3f), (5, 0.29f), (10, 0.28f) }) {
+        foreach (var (points, seconds) in new[] { (4, 0.3f), (5, 0.29f), (10, 0.28f), (150, 0.16f) }) {
             while (score.getScore() < points) score.addScore();
             Program.Wait(0.35f);
             Assert.Equal(seconds, Named("Player").GetComponent<Tween>().duration, 4);
