@@ -10,7 +10,7 @@ public class ScoreManager : MonoBehaviour
     private int score;
     private int gems;
 
-    public const int GAME_FOMR_MODE_CHANGE_SCORE = 3;
+    public const int GAME_FORM_MODE_CHANGE_SCORE = 3;
     public const int GAME_DUAL_MODE_CHANGE_SCORE = 6;
 
     private GlobalDefine.GAMEMODE gameMode;
@@ -74,7 +74,7 @@ public class ScoreManager : MonoBehaviour
             PlayerPrefs.SetInt("HiScore", score);
         }
         // Mode by score: 0 to 2 colour, 3 to 5 form, 6 and above both.
-        if (score < GAME_FOMR_MODE_CHANGE_SCORE) { //  チェックゲートモードの取得
+        if (score < GAME_FORM_MODE_CHANGE_SCORE) { //  チェックゲートモードの取得
             gameMode = GlobalDefine.GAMEMODE.COLOR_CHANGE;
         } else if (score < GAME_DUAL_MODE_CHANGE_SCORE) {
             gameMode = GlobalDefine.GAMEMODE.FORM_CHANGE;
