@@ -226,16 +226,16 @@ public class GameManager : ManagerBase
                 break;
         }
 
-        // Polled every frame and set back to 0 before acting, so each request runs once: 1 returns
-        // to the menu, 2 continues the run.
+        // Polled every frame and set back to GAMEOVER_TO_NONE before acting, so each request runs
+        // once.
         switch (GlobalDefine.Instance.gameOverToType) {
-            case 1: //  go to the game menu
-                GlobalDefine.Instance.gameOverToType = 0;
+            case GlobalDefine.GAMEOVER_TO_NEWGAME: //  go to the game menu
+                GlobalDefine.Instance.gameOverToType = GlobalDefine.GAMEOVER_TO_NONE;
                 resetGame();
 
                 break;
-            case 2: //  play game continue
-                GlobalDefine.Instance.gameOverToType = 0;
+            case GlobalDefine.GAMEOVER_TO_CONTINUE: //  play game continue
+                GlobalDefine.Instance.gameOverToType = GlobalDefine.GAMEOVER_TO_NONE;
 
                 // The continue adds one point, which can also move the game into the next mode.
                 scoreManager.addScore();
@@ -480,18 +480,18 @@ public class GameManager : ManagerBase
 	public void OnReplayClicked() {    //  retry button
         // When this returns false, the outcome is set here at once and Update carries it out on
         // the next frame.
-        if (!AdMobManager.Instance.ShowInterstitialAd(1)) {
-            GlobalDefine.Instance.TempGameOverToType(1);
+        if (!AdMobManager.Instance.ShowInterstitialAd(GlobalDefine.GAMEOVER_TO_NEWGAME)) {
+            GlobalDefine.Instance.TempGameOverToType(GlobalDefine.GAMEOVER_TO_NEWGAME);
             GlobalDefine.Instance.ContinueUse();
-            GlobalDefine.Instance.gameOverToType = 1;
+            GlobalDefine.Instance.gameOverToType = GlobalDefine.GAMEOVER_TO_NEWGAME;
         }
     }
 
     public void OnClickContinue() { //  Continue button
-        if (!AdMobManager.Instance.ShowInterstitialAd(2)) {
-            GlobalDefine.Instance.TempGameOverToType(2);
+        if (!AdMobManager.Instance.ShowInterstitialAd(GlobalDefine.GAMEOVER_TO_CONTINUE)) {
+            GlobalDefine.Instance.TempGameOverToType(GlobalDefine.GAMEOVER_TO_CONTINUE);
             GlobalDefine.Instance.ContinueUse();
-            GlobalDefine.Instance.gameOverToType = 2;
+            GlobalDefine.Instance.gameOverToType = GlobalDefine.GAMEOVER_TO_CONTINUE;
         }
 	}
 

@@ -15,8 +15,8 @@ public class GlobalDefine
 	public const int GAMEOVER_TO_CONTINUE = 2;
 	public const int GAME_CONTINUE = 2;
 
-	public int gameOverToType = 0;
-	public int gameOverToTypeTemp = 0;
+	public int gameOverToType = GAMEOVER_TO_NONE;
+	public int gameOverToTypeTemp = GAMEOVER_TO_NONE;
 
 	public int formChangeMode_FormColor = 0;	//0=３つまで、　１＝４つ以上.FromChangeモードで場に出現するブロックの種類
 
